@@ -17,13 +17,11 @@ public static class Host
 		var tank = new GameObject("BasicTankBody");
 		tank.AddComponent<CharacterBody>();
 		SkillLocator skills = tank.AddComponent<SkillLocator>();
-		skills.primary = Skill(tank, "TANK_CANNON", "TANK_MACHINE_GUN", "TANK_ARTILLERY");
+		skills.primary = Skill(tank, "TANK_CANNON", "TANK_MINIGUN", "TANK_MORTAR");
 		skills.special = Skill(tank, "TANK_BARRAGE", "TANK_SMOKE");
 		tank.AddComponent<TankController>();
 		tank.AddComponent<MeshRuntime>();
-		var plugin = new GameObject("TankOperator");
-		plugin.AddComponent<TankOperatorPlugin>();
-		plugin.SendMessage("Awake");
+		new GameObject("TankOperator").AddComponent<TankOperatorPlugin>().gameObject.SendMessage("Awake");
 		BodyCatalog.SetBodyPrefabs([tank, .. ContentAddition.bodies]);
 		return tank;
 	}

@@ -11,30 +11,23 @@ namespace MonoMod.RuntimeDetour
 {
 	public class Hook
 	{
-		static readonly Dictionary<MethodBase, Hook> hooks = [];
-		// Set while a hook's orig calls the method, so that its own body runs once.
+		// Per hooked method: runs the hook with an orig that calls the method's own body.
+		static readonly Dictionary<MethodBase, Action<object, object[]>> hooks = [];
 		[ThreadStatic] static bool runOrig;
-		readonly MethodBase from;
-		readonly Delegate to, orig;
 
 		public Hook(MethodBase from, Delegate to)
 		{
-			this.from = from;
-			this.to = to;
-			// orig takes the delegate type of to's first parameter and calls Orig with its arguments.
+			Action<object[]> call = values =>
+			{
+				runOrig = true;
+				from.Invoke(from.IsStatic ? null : values[0], from.IsStatic ? values : values[1..]);
+			};
 			Type origType = to.Method.GetParameters()[0].ParameterType;
 			ParameterExpression[] parameters = [.. origType.GetMethod("Invoke").GetParameters().Select(p => Expression.Parameter(p.ParameterType))];
 			var args = Expression.NewArrayInit(typeof(object), parameters.Select(p => Expression.Convert(p, typeof(object))));
-			orig = Expression.Lambda(origType, Expression.Call(Expression.Constant(this), nameof(Orig), null, args), parameters).Compile();
-			hooks[from] = this;
+			Delegate orig = Expression.Lambda(origType, Expression.Invoke(Expression.Constant(call), args), parameters).Compile();
+			hooks[from] = (instance, values) => to.DynamicInvoke([orig, .. from.IsStatic ? values : [instance, .. values]]);
 			new Harmony("stubs").Patch(from, new HarmonyMethod(typeof(Hook), nameof(Prefix)));
-		}
-
-		void Orig(object[] args)
-		{
-			runOrig = true;
-			if (from.IsStatic) from.Invoke(null, args);
-			else from.Invoke(args[0], args[1..]);
 		}
 
 		static bool Prefix(MethodBase __originalMethod, object __instance, object[] __args)
@@ -44,8 +37,7 @@ namespace MonoMod.RuntimeDetour
 				runOrig = false;
 				return true;
 			}
-			Hook hook = hooks[__originalMethod];
-			hook.to.DynamicInvoke([hook.orig, .. __originalMethod.IsStatic ? __args : [__instance, .. __args]]);
+			hooks[__originalMethod](__instance, __args);
 			return false;
 		}
 	}

@@ -74,13 +74,8 @@ namespace RoR2
 
 		public CharacterMaster EnsureDroneMasterExistsAndHasBody(GameObject masterPrefab, string key, EnsureDroneMasterSkillDef.InstanceData data)
 		{
-			Transform drone = gameObject.transform.Find(key);
-			if (!drone)
-			{
-				drone = Object.Instantiate(masterPrefab, gameObject.transform).transform;
-				drone.gameObject.name = key;
-			}
-			return drone.GetComponent<CharacterMaster>();
+			if (!gameObject.transform.Find(key)) Object.Instantiate(masterPrefab, gameObject.transform).name = key;
+			return gameObject.transform.Find(key).GetComponent<CharacterMaster>();
 		}
 	}
 

@@ -1,5 +1,4 @@
-// Stands in for the Unity engine (not rebuilt): game objects and components in memory, and Addressables
-// reading the game's assets from catalog.json.
+// Stands in for the Unity engine (not rebuilt): objects in memory; Addressables reads catalog.json.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,7 +30,7 @@ namespace UnityEngine
 				clone.gameObject = copy;
 				copy.components.Add(clone);
 			}
-			// As in the engine, references to the original's own components point at the copy's.
+			// References to the original's own components point at the copy's.
 			foreach (Component c in copy.components.Skip(1))
 				foreach (FieldInfo f in c.GetType().GetFields())
 					if (f.GetValue(c) is Component r && r.gameObject == original) f.SetValue(c, copy.components[original.components.IndexOf(r)]);
@@ -65,7 +64,7 @@ namespace UnityEngine
 			return c;
 		}
 
-		// The engine calls Awake, Start and FixedUpdate this way; a copy, since Start may destroy a component.
+		// Over a copy, since Start may destroy a component.
 		public void SendMessage(string methodName)
 		{
 			foreach (Component c in components.ToList())
@@ -121,7 +120,6 @@ namespace UnityEngine.AddressableAssets
 		static readonly JObject catalog = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "catalog.json")));
 		static readonly Dictionary<object, object> loaded = [];
 
-		// Each asset is made once per key, as the engine keeps one loaded copy.
 		public static AsyncOperationHandle<T> LoadAssetAsync<T>(object key)
 		{
 			if (!loaded.TryGetValue(key, out object asset))
@@ -132,7 +130,7 @@ namespace UnityEngine.AddressableAssets
 			return new AsyncOperationHandle<T>((T)asset);
 		}
 
-		// An entry named after a type is a component with its field values; any other is a child object.
+		// An entry named after a type is a component; any other is a child.
 		static GameObject Build(string name, JObject entry)
 		{
 			var o = new GameObject(name);
