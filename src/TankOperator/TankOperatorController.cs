@@ -29,13 +29,13 @@ namespace TankOperator
 		{
 
 			CharacterBody body = GetComponent<CharacterBody>();
-			if (body.skillLocator.primary.baseSkill == TankOperatorPlugin.mySkillDef)
+			if (body.skillLocator.primary.baseSkill == TankOperatorPlugin.nanoPistolSkillDef)
 			{
-				body._defaultCrosshairPrefab = TankOperatorPlugin.operatorChrosshair;
+				body._defaultCrosshairPrefab = TankOperatorPlugin.operatorCrosshair;
 			}
 			// Without the command skill the drone UI controller copied onto the prefab is removed
 			// and no drones are created.
-			if (body.skillLocator.special.baseSkill != TankOperatorPlugin.mySkillDef2)
+			if (body.skillLocator.special.baseSkill != TankOperatorPlugin.commandSkillDef)
             {
 				Destroy(GetComponent<DroneTechSurvivorUIController>());
 				return;

@@ -31,9 +31,9 @@ namespace TankOperator
 	{
 		public static Hook setModelHook;
 		public static Hook hudHook;
-		public static SkillDef mySkillDef2;
-		public static SkillDef mySkillDef;
-		public static GameObject operatorChrosshair;
+		public static SkillDef commandSkillDef;
+		public static SkillDef nanoPistolSkillDef;
+		public static GameObject operatorCrosshair;
 
 		public void Awake()
 		{
@@ -42,7 +42,7 @@ namespace TankOperator
 			// Masters and bodies are loaded synchronously so the clones below can be built before
 			// Awake returns.
 			GameObject gunner = Addressables.LoadAssetAsync<GameObject>("RoR2/DLC3/Drones/DTGunnerDroneMaster.prefab").WaitForCompletion();
-			GameObject healler = Addressables.LoadAssetAsync<GameObject>("RoR2/DLC3/Drones/DTHeallingDroneMaster.prefab").WaitForCompletion();
+			GameObject healer = Addressables.LoadAssetAsync<GameObject>("RoR2/DLC3/Drones/DTHeallingDroneMaster.prefab").WaitForCompletion();
 			GameObject hauler = Addressables.LoadAssetAsync<GameObject>("RoR2/DLC3/Drones/DTHaulerDroneMaster.prefab").WaitForCompletion();
 			GameObject junkBody = Addressables.LoadAssetAsync<GameObject>("RoR2/DLC3/Drones/JunkDroneBody.prefab").WaitForCompletion();
 			GameObject gunnerBody = Addressables.LoadAssetAsync<GameObject>("RoR2/DLC3/Drones/DTGunnerDroneBody.prefab").WaitForCompletion();
@@ -88,11 +88,11 @@ namespace TankOperator
 			ContentAddition.AddMaster(scrap);
 
 			// Index order fixes the "TankDrone" + i keys: 0 gunner, 1 healer, 2 hauler, 3 scrap.
-			TankOperatorController.drones = [gunner, healler, hauler, scrap];
+			TankOperatorController.drones = [gunner, healer, hauler, scrap];
 
 			// Reflection with both visibility flags finds SetModel whatever its access level.
-			System.Reflection.MethodInfo m_setModel = typeof(MeshRuntime).GetMethod("SetModel", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-			setModelHook = new Hook(m_setModel, SetModelHook);
+			System.Reflection.MethodInfo setModel = typeof(MeshRuntime).GetMethod("SetModel", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			setModelHook = new Hook(setModel, SetModelHook);
 
 			On.RoR2.BodyCatalog.SetBodyPrefabs += BodyCatalog_SetBodyPrefabs;
         }
@@ -109,8 +109,8 @@ namespace TankOperator
 
 			SkillLocator skillLocator = body.GetComponent<SkillLocator>();
 			SkillFamily primary = skillLocator.primary.skillFamily;
-			mySkillDef = Addressables.LoadAssetAsync<SkillDef>("RoR2/DLC3/Drone Tech/FireNanoPistol.asset").WaitForCompletion();
-			var skillDef = mySkillDef;
+			nanoPistolSkillDef = Addressables.LoadAssetAsync<SkillDef>("RoR2/DLC3/Drone Tech/FireNanoPistol.asset").WaitForCompletion();
+			var skillDef = nanoPistolSkillDef;
 			// Each variant array grows by one; with three primaries the pistol lands at index 3.
 			System.Array.Resize(ref primary.variants, primary.variants.Length + 1);
 			primary.variants[primary.variants.Length - 1] = new SkillFamily.Variant
@@ -119,8 +119,8 @@ namespace TankOperator
 				viewableNode = new ViewablesCatalog.Node(skillDef.skillNameToken, false, null)
 			};
 			SkillFamily special = skillLocator.special.skillFamily;
-			mySkillDef2 = Addressables.LoadAssetAsync<DroneTechDroneSkillDef>("RoR2/DLC3/Drone Tech/Command.asset").WaitForCompletion();
-			var skillDef2 = mySkillDef2;
+			commandSkillDef = Addressables.LoadAssetAsync<DroneTechDroneSkillDef>("RoR2/DLC3/Drone Tech/Command.asset").WaitForCompletion();
+			var skillDef2 = commandSkillDef;
 			System.Array.Resize(ref special.variants, special.variants.Length + 1);
 			special.variants[special.variants.Length - 1] = new SkillFamily.Variant
 			{
@@ -140,7 +140,7 @@ namespace TankOperator
 			// A JSON round trip copies the serialized field values from the drone tech UI
 			// controller onto the new component.
 			JsonUtility.FromJsonOverwrite(JsonUtility.ToJson(bodyPrefab.GetComponent<DroneTechSurvivorUIController>()), dtsuic);
-			operatorChrosshair = Addressables.LoadAssetAsync<GameObject>("RoR2/DLC3/Drone Tech/DroneTechCrosshair.prefab").WaitForCompletion();
+			operatorCrosshair = Addressables.LoadAssetAsync<GameObject>("RoR2/DLC3/Drone Tech/DroneTechCrosshair.prefab").WaitForCompletion();
 		}
 		private static void SetModelHook(System.Action<MeshRuntime> orig, MeshRuntime self)
 		{
