@@ -67,7 +67,7 @@ namespace TankOperator
 			// The broken-gunner model is swapped for the broken junk model so the repair shell
 			// looks like the scrap drone.
 			Object.Destroy(scrapRepair.transform.Find("ModelBase").gameObject);
-			GameObject model = Object.Instantiate(brokenJunk.transform.Find("ModelBase").gameObject, scrapRepair.transform);
+			Object.Instantiate(brokenJunk.transform.Find("ModelBase").gameObject, scrapRepair.transform);
 
 			// The junk body takes the gunner's death state, matching the other squad drones.
 			scrapBody.GetComponent<CharacterDeathBehavior>().deathState = gunnerBody.GetComponent<CharacterDeathBehavior>().deathState;
@@ -91,7 +91,7 @@ namespace TankOperator
 			TankOperatorController.drones = [gunner, healer, hauler, scrap];
 
 			// Reflection with both visibility flags finds SetModel whatever its access level.
-			System.Reflection.MethodInfo setModel = typeof(MeshRuntime).GetMethod("SetModel", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			MethodInfo setModel = typeof(MeshRuntime).GetMethod("SetModel", BindingFlags.Public | BindingFlags.Instance | BindingFlags.NonPublic);
 			setModelHook = new Hook(setModel, SetModelHook);
 
 			On.RoR2.BodyCatalog.SetBodyPrefabs += BodyCatalog_SetBodyPrefabs;
@@ -110,22 +110,20 @@ namespace TankOperator
 			SkillLocator skillLocator = body.GetComponent<SkillLocator>();
 			SkillFamily primary = skillLocator.primary.skillFamily;
 			nanoPistolSkillDef = Addressables.LoadAssetAsync<SkillDef>("RoR2/DLC3/Drone Tech/FireNanoPistol.asset").WaitForCompletion();
-			var skillDef = nanoPistolSkillDef;
 			// Each variant array grows by one; with three primaries the pistol lands at index 3.
 			System.Array.Resize(ref primary.variants, primary.variants.Length + 1);
 			primary.variants[primary.variants.Length - 1] = new SkillFamily.Variant
 			{
-				skillDef = skillDef,
-				viewableNode = new ViewablesCatalog.Node(skillDef.skillNameToken, false, null)
+				skillDef = nanoPistolSkillDef,
+				viewableNode = new ViewablesCatalog.Node(nanoPistolSkillDef.skillNameToken, false, null)
 			};
 			SkillFamily special = skillLocator.special.skillFamily;
 			commandSkillDef = Addressables.LoadAssetAsync<DroneTechDroneSkillDef>("RoR2/DLC3/Drone Tech/Command.asset").WaitForCompletion();
-			var skillDef2 = commandSkillDef;
 			System.Array.Resize(ref special.variants, special.variants.Length + 1);
 			special.variants[special.variants.Length - 1] = new SkillFamily.Variant
 			{
-				skillDef = skillDef2,
-				viewableNode = new ViewablesCatalog.Node(skillDef2.skillNameToken, false, null)
+				skillDef = commandSkillDef,
+				viewableNode = new ViewablesCatalog.Node(commandSkillDef.skillNameToken, false, null)
 			};
 
 			body.AddComponent<TankOperatorController>();
